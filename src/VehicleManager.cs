@@ -1,0 +1,112 @@
+using UnityEngine;
+using taecg.tools.mobileFastShadow;
+
+/// <summary>
+/// Switches the player between the cars listed on ParkingManager in order, wrapping to the first
+/// after the last.
+/// </summary>
+public class VehicleManager : MonoBehaviour
+{
+    MobileFastShadow followTargetObject;
+    int carInt;
+    public Transform parentSlider;
+    ParkingManager parkManager;
+    public bool gateOpened;
+    public GameObject stopNotify;
+
+    void Start()
+    {
+        followTargetObject = FindObjectOfType<MobileFastShadow>();
+        parkManager = FindObjectOfType<ParkingManager>();
+    }
+
+    /// <summary>
+    /// Only runs while the gate is closed and the current car is nearly stopped; otherwise it
+    /// flashes the stop notice for 1.2 seconds.
+    /// </summary>
+    public void SwitchVehicleButton()
+    {
+        //keyboar v
+        if (!gateOpened)
+        {
+            // RCC_CarControllerV3 is fetched afresh on each line, so the car must keep that
+            // component.
+            if (parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().speed < 0.1f)
+            {
+                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().brakeInput = 1;
+                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().canControl = false;
+                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().engineRunning = false;
+                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().gasInput = 0;
+                parkManager.engineStop.Play();
+                // Slider children are indexed like vehicles, so parentSlider needs at least as
+                // many children as there are cars.
+                parentSlider.GetChild(carInt).transform.gameObject.SetActive(false);
+                SwitchVehicle();
+            }
+            else
+            {
+                stopNotify.SetActive(true);
+                Invoke("HideAnimationUI", 1.2f);
+            }
+        }
+    }
+    void HideAnimationUI()
+    {
+        stopNotify.SetActive(false);
+    }
+
+    void SwitchVehicle()
+    {
+        carInt += 1;
+        if (parkManager.vehicles.Length > carInt)
+        {
+            parentSlider.GetChild(carInt).transform.gameObject.SetActive(true);
+            // The next car's controls start half a second later; carInt already points at it.
+            Invoke("StartVehicle", 0.5f);
+
+        }
+        else
+        {
+            carInt = 0;
+            parentSlider.GetChild(carInt).transform.gameObject.SetActive(true);
+            Invoke("StartVehicle", 0.5f);
+
+        }
+    }
+
+    void StartVehicle()
+    {
+        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().enabled = true;
+        parkManager.cameraObj.GetComponent<RCC_Camera>().SetPlayerCar(parkManager.vehicles[carInt].gameObject);
+        parkManager.cameraObj.GetComponent<RCC_Camera>().playerCar = parkManager.vehicles[carInt].transform;
+        parkManager.vehicles[carInt].GetComponent<RCC_CameraConfig>().SetCameraSettings();
+        Vector3 v;
+
+        // Cars with x below 35 get the camera placed 3 units to +x; others 2 units to -x, both 3
+        // units up.
+        if (parkManager.vehicles[carInt].transform.position.x<35)
+        {
+            v = parkManager.vehicles[carInt].transform.position + new Vector3(3, 3, 0);
+        }
+        else
+        {
+            v = parkManager.vehicles[carInt].transform.position + new Vector3(-2, 3, 0);
+        }
+
+        parkManager.cameraObj.GetComponent<RCC_Camera>().transform.position = v;
+
+
+        followTargetObject.FollowTarget = parkManager.vehicles[carInt].transform.gameObject;
+        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().canControl = true;
+        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().engineRunning = true;
+    }
+
+    void Update()
+    {
+        // GetKey fires every frame the key is held, so a stopped car can switch repeatedly.
+        if (Input.GetKey(KeyCode.V))
+        {
+            SwitchVehicleButton();
+        }
+    }
+}
