@@ -99,8 +99,9 @@ public class AIManager : MonoBehaviour {
 	public void ChooseSpawnLocation(){
 
 		Vector3 height = new Vector3 (0f, 0.8f, 0f);
-		// A layer mask of 0 tests no layers, so this check as written never finds a blocker.
-		if( !Physics.CheckSphere(spawnPonits[randomNum].position + height, spawnRadius, 0 , QueryTriggerInteraction.Ignore)){
+		// The mask ~0 tests every layer, so a car still standing on the spawn point blocks it; triggers
+		// are ignored.
+		if( !Physics.CheckSphere(spawnPonits[randomNum].position + height, spawnRadius, ~0 , QueryTriggerInteraction.Ignore)){
 			
 			
 			// Only indices 0 to 7 spawn anything; any higher index does nothing.

@@ -8,7 +8,7 @@ public class CarDocked : MonoBehaviour
     AudioSource dockedSound;
     public bool loadMore;
     /// <summary>
-    /// Static, so every CarDocked shares one tally; nothing here resets it.
+    /// Static, so every CarDocked shares one tally; Start resets it, so each level counts from zero.
     /// </summary>
     static int countLoading;
     public GameObject notACar;
@@ -18,6 +18,7 @@ public class CarDocked : MonoBehaviour
     {
         parkingManager = FindObjectOfType<ParkingManager>();
         sceneManager = FindObjectOfType<MySceneManager>();
+        countLoading = 0;
     }
 
 

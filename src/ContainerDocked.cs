@@ -11,7 +11,7 @@ public class ContainerDocked : MonoBehaviour
     public bool moreToLoad;
     /// <summary>
     /// Static: every moreToLoad container across all ContainerDocked instances adds to one tally,
-    /// never reset here.
+    /// which Start resets for each level.
     /// </summary>
     static int loadedCount;
     HydraulicLimit hydraulicMain;
@@ -23,6 +23,7 @@ public class ContainerDocked : MonoBehaviour
         parkingManager = FindObjectOfType<ParkingManager>();
         sceneManager = FindObjectOfType<MySceneManager>();
         hydraulicMain = FindObjectOfType<HydraulicLimit>();
+        loadedCount = 0;
     }
 
     /// <summary>

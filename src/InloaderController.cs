@@ -25,10 +25,9 @@ public class InloaderController : MonoBehaviour {
 
         }
 
-        // The bucket is read from its low X angular limit but written to its linear limit; the key
-        // steps start from that angular value.
+        // The bucket's key steps start from the linear limit they write.
         motionConfigJoint = motionObj.GetComponent<ConfigurableJoint>();
-        motionSoftJointLimit = motionConfigJoint.lowAngularXLimit;
+        motionSoftJointLimit = motionConfigJoint.linearLimit;
     }
 
     void GetInputs()

@@ -8,7 +8,7 @@ public class LoadedInContainer : MonoBehaviour
     AudioSource dockedSound;
     public bool extraDock;
     /// <summary>
-    /// Static count shared by all instances.
+    /// Static count shared by all instances, reset by Start for each level.
     /// </summary>
     static int loadedCount;
     bool once = true;
@@ -18,6 +18,7 @@ public class LoadedInContainer : MonoBehaviour
     {
         parkingManager = FindObjectOfType<ParkingManager>();
         sceneManager = FindObjectOfType<MySceneManager>();
+        loadedCount = 0;
     }
 
     private void OnCollisionEnter(Collision pack)

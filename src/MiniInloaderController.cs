@@ -32,9 +32,8 @@ public class MiniInloaderController : MonoBehaviour {
     void Start()
     {
         motionConfigJoint = motionObj.GetComponent<ConfigurableJoint>();
-        // The starting value comes from the low X angular limit, while every write goes to the
-        // linear limit.
-        motionSoftJointLimit = motionConfigJoint.lowAngularXLimit;
+        // The starting value comes from the linear limit that every write goes to.
+        motionSoftJointLimit = motionConfigJoint.linearLimit;
 		touchDirectionV = vSlider.GetComponent<SpriteTouchPanelV>();
 		mAudio = GetComponent<AudioSource> ();
 		mHydraulicOn = true;

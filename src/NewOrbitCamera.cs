@@ -42,8 +42,9 @@ public class NewOrbitCamera : MonoBehaviour {
     void Start()
     {
         Vector3 angles = transform.eulerAngles;
-        x = angles.y;
-        y = angles.x;
+        x = xDeg = angles.y;
+        y = yDeg = angles.x;
+        currentDistance = desiredDistance = distance;
         ingnoreUI = FindObjectOfType<IgnoreUI>();
     }
 
@@ -110,7 +111,6 @@ public class NewOrbitCamera : MonoBehaviour {
             // Calculate position based on the new currentDistance. 
             position = target.position - (rotation * Vector3.forward * currentDistance);
             // The camera sits currentDistance back along its forward axis, so it faces the target.
-            // desiredDistance starts at 0, so the first clamp sets it to minDistance.
             transform.position = position;
 
         }

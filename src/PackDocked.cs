@@ -8,7 +8,7 @@ public class PackDocked : MonoBehaviour
     AudioSource dockedSound;
     public bool moreToLoadPack;
     /// <summary>
-    /// Static: one tally shared by every PackDocked.
+    /// Static: one tally shared by every PackDocked, reset by Start for each level.
     /// </summary>
     static int loadedCount;
     public GameObject notAPack;
@@ -19,6 +19,7 @@ public class PackDocked : MonoBehaviour
     {
         parkingManager = FindObjectOfType<ParkingManager>();
         sceneManager = FindObjectOfType<MySceneManager>();
+        loadedCount = 0;
     }
 
     private void OnCollisionEnter(Collision pack)

@@ -11,7 +11,8 @@ public class SemiPackDocked : MonoBehaviour
 	AudioSource dockedSound;
 	public bool moreToLoad;
 	/// <summary>
-	/// Static, so the count is shared by every SemiPackDocked instance in the scene.
+	/// Static, so the count is shared by every SemiPackDocked instance in the scene; Start resets it
+	/// for each level.
 	/// </summary>
 	static int loadedCount;
 
@@ -21,6 +22,7 @@ public class SemiPackDocked : MonoBehaviour
 	{
 		parkingManager = FindObjectOfType<ParkingManager> ();
 		sceneManager = FindObjectOfType<MySceneManager> ();
+		loadedCount = 0;
 	}
 
 	void OnCollisionEnter (Collision pack)

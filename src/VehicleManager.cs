@@ -103,8 +103,8 @@ public class VehicleManager : MonoBehaviour
 
     void Update()
     {
-        // GetKey fires every frame the key is held, so a stopped car can switch repeatedly.
-        if (Input.GetKey(KeyCode.V))
+        // GetKeyDown fires once per press, so holding V switches one car.
+        if (Input.GetKeyDown(KeyCode.V))
         {
             SwitchVehicleButton();
         }

@@ -49,3 +49,24 @@ public abstract class EngineTest
         if (value.HasValue) slider.value = value.Value;
     }
 }
+
+public abstract class LevelTest : EngineTest
+{
+    /// <summary>The store's product ids, as IAPManager names them.</summary>
+    protected const string Levels = "com.renvitra.supertruck_city.levels", GoldenTruck = "com.renvitra.supertruck_city.goldentruck";
+
+    /// <summary>Completes a paid purchase through IAPManager, as the store's purchase button does.</summary>
+    protected static IAPManager Buy(string product)
+    {
+        IAPManager iap = Add<IAPManager>("IAPManager");
+        iap.lockpanels = new[] { Make("Lock1").transform, Make("Lock2").transform };
+        iap.buyButtons = new Button[] { Add<Button>("BuyLevels"), Add<Button>("BuyGoldenTruck") };
+        iap.OnPurchaseCompleted(new UnityEngine.Purchasing.Product(product, "receipt"));
+        return iap;
+    }
+
+    protected static bool Active(Transform parent, int child)
+    {
+        return parent.GetChild(child).gameObject.activeSelf;
+    }
+}
