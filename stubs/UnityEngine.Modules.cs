@@ -105,7 +105,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        /// <summary>True when a collider of an active object on one of the mask's layers stands within the sphere.</summary>
+        /// <summary>True when a collider of an active object on one of the mask's layers stands within the sphere; a collider stands at its object's position.</summary>
         public static bool CheckSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction queryTriggerInteraction)
         {
             return Engine.objects.Where(go => go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)

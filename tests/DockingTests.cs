@@ -115,6 +115,7 @@ public class DockingTests : LevelTest
                     : load == "SemiTray" ? Carrier<SemiPackDocked>("moreToLoad")
                     : load == "Container" ? Carrier<ContainerDocked>("moreToLoad")
                     : Carrier<LoadedInContainer>(null, trailer.transform);
+            if (load == "LoadedSemiTray") Set(carriers[loads - 1], "extraDock", true);
             Engine.Run(0.1f);
             for (int i = 0; i < loads; i++)
             {
@@ -122,6 +123,7 @@ public class DockingTests : LevelTest
                 bool done = load == "LoadedSemiTray" ? trailer.highLightObj.activeSelf : parking.spots[0].gameObject.activeSelf;
                 Assert.Equal(i >= (load == "LoadedSemiTray" ? 1 : loads - 1), done);
             }
+            Assert.True(parking.spots[0].gameObject.activeSelf);
         }
     }
 

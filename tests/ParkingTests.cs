@@ -218,6 +218,8 @@ public class ParkingTests : LevelTest
         Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
         Assert.Equal(6, PlayerPrefs.GetInt("StoreSceneIndex"));
 
+        ParkingLevel.Build(5).scene.Menu();
+        Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
         ParkingLevel.Build(5).scene.MenuYes();
         Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
         Assert.Equal(-1, PlayerPrefs.GetInt("StoreSceneIndex", -1));
@@ -270,6 +272,7 @@ public class ParkingTests : LevelTest
     {
         ParkingLevel level = ParkingLevel.Build(5);
         RewardedAds ad = Add<RewardedAds>("AdButton");
+        ad.GetComponent<Button>().interactable = false;
         Engine.Run(0.1f);
         Assert.True(ad.GetComponent<Button>().interactable);
         ad.GetComponent<Button>().onClick.Invoke();
@@ -280,9 +283,11 @@ public class ParkingTests : LevelTest
         level = ParkingLevel.Build(5);
         Buy(Levels);
         ad = Add<RewardedAds>("AdButton");
+        ad.GetComponent<Button>().interactable = false;
         Engine.Run(0.1f);
         ad.GetComponent<Button>().onClick.Invoke();
         Assert.Equal(5, level.scene.lives);
+        Assert.False(ad.GetComponent<Button>().interactable);
     }
 
     [Fact]
