@@ -80,9 +80,7 @@ namespace UnityEngine
         public bool loop;
         public float pitch = 1;
         public bool isPlaying;
-        /// <summary>The clip last started.</summary>
-        public AudioClip playing;
-        public void Play() { isPlaying = true; playing = clip; }
+        public void Play() { isPlaying = true; }
     }
 
     public class Renderer : Component
