@@ -92,9 +92,9 @@ public class ParkingLevel
     static Transform MakeTruck(string name, Vector3 position, bool playerControls)
     {
         GameObject truck = Make(name, null, typeof(Rigidbody), typeof(RCC_CarControllerV3), typeof(RCC_CameraConfig));
+        Make("Body", truck.transform, typeof(BoxCollider)).tag = "Vehicle";
         truck.transform.position = position;
         truck.GetComponent<RCC_CarControllerV3>().canControl = playerControls;
-        Make("Body", truck.transform, typeof(BoxCollider)).tag = "Vehicle";
         return truck.transform;
     }
 

@@ -175,7 +175,7 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; internal set; }
     }
 
-    /// <summary>Loading a scene ends the current one, its objects gone, at the end of the frame.</summary>
+    /// <summary>Loading a scene ends the current one, its objects gone but for those kept with DontDestroyOnLoad, at the end of the frame.</summary>
     public static class SceneManager
     {
         internal static Scene activeScene;

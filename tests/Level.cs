@@ -55,12 +55,20 @@ public abstract class LevelTest : EngineTest
     /// <summary>The store's product ids, as IAPManager names them.</summary>
     protected const string Levels = "com.renvitra.supertruck_city.levels", GoldenTruck = "com.renvitra.supertruck_city.goldentruck";
 
-    /// <summary>Completes a paid purchase through IAPManager, as the store's purchase button does.</summary>
-    protected static IAPManager Buy(string product)
+    /// <summary>The menu's store: IAPVALUE, and IAPManager with its lock panels and buy buttons.</summary>
+    protected static IAPManager Store()
     {
+        Add<StoreValues>("IAPVALUE");
         IAPManager iap = Add<IAPManager>("IAPManager");
         iap.lockpanels = new[] { Make("Lock1").transform, Make("Lock2").transform };
         iap.buyButtons = new Button[] { Add<Button>("BuyLevels"), Add<Button>("BuyGoldenTruck") };
+        return iap;
+    }
+
+    /// <summary>Completes a paid purchase through IAPManager, as the store's purchase button does.</summary>
+    protected static IAPManager Buy(string product)
+    {
+        IAPManager iap = Store();
         iap.OnPurchaseCompleted(new UnityEngine.Purchasing.Product(product, "receipt"));
         return iap;
     }

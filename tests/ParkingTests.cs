@@ -26,6 +26,7 @@ public class ParkingTests : LevelTest
     public void AParkedTruckHandsTheSpotCameraAndControlToTheNext()
     {
         ParkingLevel level = ParkingLevel.Build(5);
+        level.parking.transporterTruck = true;
         Engine.Run(0.5f);
         level.Park(0);
         RCC_CarControllerV3 first = level.trucks[0].GetComponent<RCC_CarControllerV3>(), second = level.trucks[1].GetComponent<RCC_CarControllerV3>();
@@ -148,6 +149,34 @@ public class ParkingTests : LevelTest
         level.scene.CheckReadyToReset();
         Assert.Equal(Vector3.zero, level.trucks[0].position);
         Assert.Equal(5, level.parking.nLife);
+    }
+
+    [Fact]
+    public void APurchaseMadeOrSavedInTheMenuReachesTheLevel()
+    {
+        Engine.buildScenes = ParkingLevel.Scenes;
+        SceneManager.LoadScene("Home");
+        IAPManager iap = Store();
+        Engine.Frame();
+        iap.OnPurchaseCompleted(new UnityEngine.Purchasing.Product(GoldenTruck, "receipt"));
+        ParkingLevel level = ParkingLevel.Build(5, 1);
+        Engine.Run(0.5f);
+        Assert.True(level.parking.goldenTruck);
+        Hit(level.trucks[0], level.wall);
+        Engine.Run(1);
+        Assert.Equal(5, level.parking.nLife);
+
+        foreach (bool saved in new[] { true, false })
+        {
+            Engine.Reset();
+            if (saved) PrefCrypt.SetBool("BuyGoldenTruck", true);
+            SceneManager.LoadScene("Home");
+            Store();
+            Engine.Frame();
+            level = ParkingLevel.Build(5, 1);
+            Engine.Frame();
+            Assert.Equal(saved, level.parking.goldenTruck);
+        }
     }
 
     [Fact]
@@ -291,7 +320,7 @@ public class ParkingTests : LevelTest
     }
 
     [Fact]
-    public void TheInterstitialIsShownOnceTheAdServiceIsReady()
+    public void TheInterstitialIsShownOnceTheAdServiceIsReadyAndAtALevelsEnd()
     {
         Add<NonRewardAds>("Interstitial").placementId = "video";
         Engine.Frame();
@@ -299,6 +328,13 @@ public class ParkingTests : LevelTest
         Assert.Equal(0, ad.timesShown);
         Engine.Run(0.3f);
         Assert.Equal(1, ad.timesShown);
+
+        ParkingLevel level = ParkingLevel.Build(5, 1);
+        Add<NonRewardAds>("Interstitial", level.scene.nextPanel.transform).placementId = "video";
+        Engine.Run(0.5f);
+        level.Park(0);
+        Engine.Run(1);
+        Assert.Equal(2, ad.timesShown);
     }
 
     [Fact]

@@ -222,15 +222,6 @@ public class WorldTests : LevelTest
         Assert.False(car);
     }
 
-    static IAPManager Store()
-    {
-        Add<StoreValues>("IAPVALUE");
-        IAPManager iap = Add<IAPManager>("IAPManager");
-        iap.lockpanels = new[] { Make("Lock1").transform, Make("Lock2").transform };
-        iap.buyButtons = new Button[] { Add<Button>("BuyLevels"), Add<Button>("BuyGoldenTruck") };
-        return iap;
-    }
-
     [Fact]
     public void SavedPurchasesUnlockTheLevelsAndTheGoldenTruckAtStart()
     {
