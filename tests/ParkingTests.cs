@@ -73,7 +73,7 @@ public class ParkingTests : LevelTest
     }
 
     [Fact]
-    public void LevelTwelveLocksTheNextLevelUnlessLevelsAreBoughtAndKeepsThreeStars()
+    public void LevelTwelveLocksTheNextLevelAndKeepsThreeStars()
     {
         PlayerPrefs.SetInt("Level12", 3);
         PlayerPrefs.SetInt("StoreTotalValue", 30000);
@@ -88,13 +88,6 @@ public class ParkingTests : LevelTest
         Assert.Equal(840, PlayerPrefs.GetInt("StoreTotalValue"));
         Assert.Equal("TwoStars", level.stars.sprite.name);
         Assert.Equal(3, PlayerPrefs.GetInt("Level12"));
-
-        level = ParkingLevel.Build(12, 1);
-        Buy(Levels);
-        Engine.Run(0.5f);
-        level.Park(0);
-        Assert.True(level.scene.nextPanel.transform.GetChild(1).GetComponent<Button>().interactable);
-        Assert.True(PrefCrypt.GetBool("BuyLevels"));
     }
 
     [Fact]
@@ -159,12 +152,18 @@ public class ParkingTests : LevelTest
         IAPManager iap = Store();
         Engine.Frame();
         iap.OnPurchaseCompleted(new UnityEngine.Purchasing.Product(GoldenTruck, "receipt"));
-        ParkingLevel level = ParkingLevel.Build(5, 1);
+        iap.OnPurchaseCompleted(new UnityEngine.Purchasing.Product(Levels, "receipt"));
+        ParkingLevel level = ParkingLevel.Build(12, 1);
+        RewardedAds ad = Add<RewardedAds>("AdButton");
         Engine.Run(0.5f);
         Assert.True(level.parking.goldenTruck);
         Hit(level.trucks[0], level.wall);
         Engine.Run(1);
         Assert.Equal(5, level.parking.nLife);
+        ad.GetComponent<Button>().onClick.Invoke();
+        Assert.False(level.scene.extraTwoLives);
+        level.Park(0);
+        Assert.True(level.scene.nextPanel.transform.GetChild(1).GetComponent<Button>().interactable);
 
         foreach (bool saved in new[] { true, false })
         {
@@ -297,7 +296,7 @@ public class ParkingTests : LevelTest
     }
 
     [Fact]
-    public void AWatchedRewardedAdGivesTwoLivesUnlessLevelsAreBought()
+    public void AWatchedRewardedAdGivesTwoLives()
     {
         ParkingLevel level = ParkingLevel.Build(5);
         RewardedAds ad = Add<RewardedAds>("AdButton");
@@ -308,15 +307,6 @@ public class ParkingTests : LevelTest
         Assert.Equal(2, level.scene.lives);
         Assert.True(level.scene.extraTwoLives);
         Assert.True(Active(level.scene.livesParent, 0) && Active(level.scene.livesParent, 1));
-
-        level = ParkingLevel.Build(5);
-        Buy(Levels);
-        ad = Add<RewardedAds>("AdButton");
-        ad.GetComponent<Button>().interactable = false;
-        Engine.Run(0.1f);
-        ad.GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(5, level.scene.lives);
-        Assert.False(ad.GetComponent<Button>().interactable);
     }
 
     [Fact]
