@@ -37,6 +37,7 @@ public class AITrigger : MonoBehaviour
     void OnTriggerExit(Collider other)
     {
         if(other.tag =="Vehicle" && other.transform.parent.GetComponent<RCC_CarControllerV3>()){
+            CancelInvoke("DelayCall");
             aiManager.spawnAI = false;
         }
     }

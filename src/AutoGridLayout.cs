@@ -28,7 +28,7 @@ public class AutoGridLayout : GridLayoutGroup
                 currentColumnOrRow = 1;
             }
             // childCount divides as float and is rounded up: 7 children in 3 columns gives 3 rows.
-            numOfRow = Mathf.CeilToInt(transform.childCount /currentColumnOrRow );
+            numOfRow = Mathf.Max(1, Mathf.CeilToInt(transform.childCount /currentColumnOrRow ));
         }
         else
         {
@@ -38,7 +38,7 @@ public class AutoGridLayout : GridLayoutGroup
                 numOfRow = 1;
             }
             // With 2 rows and 5 children this yields 3 columns.
-            currentColumnOrRow = Mathf.CeilToInt(transform.childCount /numOfRow );
+            currentColumnOrRow = Mathf.Max(1, Mathf.CeilToInt(transform.childCount /numOfRow ));
 
         }
         // Example: height 100, 2 rows, spacing 10, no padding gives cells 45 high.

@@ -18,7 +18,7 @@ public class ChildTrigger : MonoBehaviour
     void OnTriggerEnter(Collider col){
         if(col.tag == "Vehicle" || col.tag == "Rod"){
             if(transform.parent.gameObject.GetComponent<Collider>()!= null)
-                GetComponentInParent<Collider>().isTrigger = false;
+                transform.parent.gameObject.GetComponent<Collider>().isTrigger = false;
         }
     }
     void OnTriggerExit(Collider col){

@@ -91,7 +91,7 @@ public class Home_ForkLift : MonoBehaviour
             barLimit.limit -= h_mainSpeed * Time.deltaTime;
             barConfig.linearLimit = barLimit;
         }
-		if (Input.GetKey(KeyCode.RightShift) && barLimit.limit < barMoveLimit)
+		if (bar && Input.GetKey(KeyCode.RightShift) && barLimit.limit < barMoveLimit)
         {
             barLimit.limit += h_mainSpeed * Time.deltaTime;
             barConfig.linearLimit = barLimit;
@@ -120,7 +120,7 @@ public class Home_ForkLift : MonoBehaviour
 				barConfig.linearLimit = barLimit;
 				hAudio.pitch = 0.75f + hValue*-1;
 			}
-			if (barLimit.limit < barMoveLimit  && hValue > 0) {
+			if (bar && barLimit.limit < barMoveLimit  && hValue > 0) {
 				barLimit.limit += hValue * Time.deltaTime;
 				barConfig.linearLimit = barLimit;
 				hAudio.pitch = 0.75f + hValue;

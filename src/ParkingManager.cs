@@ -495,9 +495,9 @@ public class ParkingManager : MonoBehaviour {
 
 		string starname = SceneManager.GetActiveScene ().name;
 		if (total < nStar / 2) {
-			// The rating is saved under the scene name. A stored 3 is kept; a stored 1 or 2 is
+			// The rating is saved under the scene name. A stored 2 or 3 is kept; a lower one is
 			// overwritten by this run.
-			if (PlayerPrefs.GetInt (starname) != 3) {
+			if (PlayerPrefs.GetInt (starname) < 2) {
 				PlayerPrefs.SetInt (starname, 1);
 			}
 			stars.GetComponent<Image> ().sprite = mySceneManager.starSprites [0];

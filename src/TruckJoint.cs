@@ -24,10 +24,11 @@ public class TruckJoint : MonoBehaviour {
 			}
 		}
 
-		// When control is lost, any held load is freed and made light again.
+		// When control is lost, any held load is freed and a touching load made light again.
 		if(gameObject.GetComponent<RCC_CarControllerV3>().canControl == false){
 			FreeJoints();
-			collideObj.rigidbody.mass = 5; //RCC IHA PALET PROPERTY
+			if(collideObj.gameObject.tag == "Home")
+				collideObj.rigidbody.mass = 5; //RCC IHA PALET PROPERTY
 		}
 	}
 

@@ -82,6 +82,16 @@ public class MachineTests : EngineTest
         fork.GetComponent<RCC_CarControllerV3>().canControl = false;
         Press(KeyCode.LeftCommand, 0.2f);
         Near(top - 0.2, Linear(fork.fork));
+
+        var barless = Machine<Home_ForkLift>();
+        barless.fork = Jointed(0.5f);
+        barless.vSlider = Slider<SpriteTouchPanelV>(barless.VHydraulic);
+        barless.hSlider = Slider<SpriteTouchPanelH>(barless.HHydraulic);
+        Engine.Frame();
+        Press(KeyCode.RightShift, 0.2f);
+        Hold(barless.hSlider, 0.5f);
+        Engine.Run(0.2f);
+        Assert.Equal(barless.mStart, Audio(barless, 1).clip);
     }
 
     [Fact]

@@ -70,6 +70,14 @@ public class ParkingTests : LevelTest
         spot.gameObject.SendMessage("OnTriggerStay", body);
         Assert.Equal("Orange", spot.GetComponent<Renderer>().material.name);
         Assert.True(spot.gameObject.activeSelf);
+
+        Collider solid = level.parking.gameObject.AddComponent<BoxCollider>();
+        solid.isTrigger = spot.GetComponent<Collider>().isTrigger = true;
+        spot.gameObject.SendMessage("OnTriggerEnter", body);
+        Assert.False(solid.isTrigger);
+        Assert.True(spot.GetComponent<Collider>().isTrigger);
+        spot.gameObject.SendMessage("OnTriggerExit", body);
+        Assert.True(solid.isTrigger);
     }
 
     [Fact]

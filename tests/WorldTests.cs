@@ -41,6 +41,11 @@ public class WorldTests : LevelTest
         Send(truck.transform, "OnCollisionStay", load);
         Assert.Equal(5, load.attachedRigidbody.mass);
         Assert.Equal(ConfigurableJointMotion.Free, joint.xMotion);
+        Collider trailer = Make("Trailer", null, typeof(Rigidbody), typeof(BoxCollider)).GetComponent<Collider>();
+        trailer.attachedRigidbody.mass = 800;
+        Send(truck.transform, "OnCollisionStay", trailer);
+        Send(truck.transform, "OnCollisionStay", Tagged("Ground"));
+        Assert.Equal(800, trailer.attachedRigidbody.mass);
     }
 
     [Fact]
