@@ -22,7 +22,7 @@ public class ParkingManager : MonoBehaviour {
 	public Transform cameraObj;
 	public Transform[] vehicles;
 	private int numberOfPark;
-	private int tempInt;
+	private int vehicleIndex;
 	private bool parked;
 	private bool driveAgain;
 
@@ -43,7 +43,6 @@ public class ParkingManager : MonoBehaviour {
 	[HideInInspector]
 	public int currentBalanceValue;
 
-	private int value;
 	[HideInInspector]
 	public int nLife;
 	private int totalHit;
@@ -85,7 +84,7 @@ public class ParkingManager : MonoBehaviour {
 
 
 	public void Start() {
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().engineRunning = true;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().engineRunning = true;
 		driveAgain = true;
 		wallHitCount = 0;
 		carHitCount = 0;
@@ -113,13 +112,13 @@ public class ParkingManager : MonoBehaviour {
 	public void GetTrigger(Collider col) {
 
 
-		// Child tempInt of this object is the spot for vehicle tempInt; spots and vehicles share
+		// Child vehicleIndex of this object is the spot for vehicle vehicleIndex; spots and vehicles share
 		// one index.
-		Vector3 distanceToTile = col.transform.position - transform.GetChild (tempInt).transform.position;
+		Vector3 distanceToTile = col.transform.position - transform.GetChild (vehicleIndex).transform.position;
 
 		float distance = distanceToTile.magnitude;
 
-		float dotProduct = Vector3.Dot (col.transform.forward, transform.GetChild (tempInt).transform.forward);
+		float dotProduct = Vector3.Dot (col.transform.forward, transform.GetChild (vehicleIndex).transform.forward);
 
 
 		// Abs accepts a vehicle facing either way along the spot.
@@ -134,61 +133,61 @@ public class ParkingManager : MonoBehaviour {
 
 
 		if (transporterTruck) {
-			transform.GetChild (tempInt).GetComponent<Renderer> ().material = mat_Green;
+			transform.GetChild (vehicleIndex).GetComponent<Renderer> ().material = mat_Green;
 
 			// Transporter levels need both position and angle; other levels check the angle only.
 			if (distanceAccuracy > .2f && angleAccuracy > .95f) {
 				// driveAgain stays false from GoToNextAction until ChangeVehicle, so one parking
 				// advances only once.
-				if (driveAgain && vehicles [tempInt].GetComponent<RCC_CarControllerV3>().speed < .1f) {
+				if (driveAgain && vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3>().speed < .1f) {
 					GoToNextAction ();
 				}
 
 			} else {
-				transform.GetChild (tempInt).GetComponent<Renderer> ().material = mat_Orange;
+				transform.GetChild (vehicleIndex).GetComponent<Renderer> ().material = mat_Orange;
 			}
 
 		} else {
 			if (angleAccuracy > .95f) {
-				transform.GetChild (tempInt).GetComponent<Renderer> ().material = mat_Green;
+				transform.GetChild (vehicleIndex).GetComponent<Renderer> ().material = mat_Green;
 
-				if (driveAgain && vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().speed < .05f) {
+				if (driveAgain && vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().speed < .05f) {
 					GoToNextAction ();
 				}
 			} else {
 
-				transform.GetChild (tempInt).GetComponent<Renderer> ().material = mat_Orange;
+				transform.GetChild (vehicleIndex).GetComponent<Renderer> ().material = mat_Orange;
 			}
 		}
 	}
 
 
 	private void GoToNextAction() {
-		transform.GetChild (tempInt).gameObject.SetActive (false);	
+		transform.GetChild (vehicleIndex).gameObject.SetActive (false);	
 		if (transform.parent.GetComponent<VehicleManager> ()) {
-			transform.parent.GetComponent<VehicleManager> ().parentSlider.GetChild (tempInt).transform.gameObject.SetActive (false);
+			transform.parent.GetComponent<VehicleManager> ().parentSlider.GetChild (vehicleIndex).transform.gameObject.SetActive (false);
 		}
 
-		ShowTaskStatus (tempInt);
+		ShowTaskStatus (vehicleIndex);
 		driveAgain = false;
 
-		// After this increment, tempInt - 1 is the vehicle that just parked.
-		tempInt++;
-		vehicles [tempInt - 1].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+		// After this increment, vehicleIndex - 1 is the vehicle that just parked.
+		vehicleIndex++;
+		vehicles [vehicleIndex - 1].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
 
 
 
-		vehicles [tempInt - 1].GetComponent<RCC_CarControllerV3> ().canControl = false;
-		vehicles [tempInt - 1].GetComponent<RCC_CarControllerV3> ().engineRunning = false;
+		vehicles [vehicleIndex - 1].GetComponent<RCC_CarControllerV3> ().canControl = false;
+		vehicles [vehicleIndex - 1].GetComponent<RCC_CarControllerV3> ().engineRunning = false;
 
-		vehicles [tempInt - 1].GetComponent<RCC_CarControllerV3> ().gasInput = 0;
+		vehicles [vehicleIndex - 1].GetComponent<RCC_CarControllerV3> ().gasInput = 0;
 		engineStop.Play ();
 
 
-		if (vehicles.Length > tempInt && transform.childCount > 1) {
-			transform.GetChild (tempInt).gameObject.SetActive (true);
+		if (vehicles.Length > vehicleIndex && transform.childCount > 1) {
+			transform.GetChild (vehicleIndex).gameObject.SetActive (true);
 			if (transform.parent.GetComponent<VehicleManager> ()) {
-				transform.parent.GetComponent<VehicleManager> ().parentSlider.GetChild (tempInt).transform.gameObject.SetActive (true);
+				transform.parent.GetComponent<VehicleManager> ().parentSlider.GetChild (vehicleIndex).transform.gameObject.SetActive (true);
 			}
 			// The camera switches at 1 s and control at 1.2 s, so the new vehicle is in view
 			// before it can move.
@@ -236,7 +235,7 @@ public class ParkingManager : MonoBehaviour {
 		if (mySceneManager.threeMoreLives) {//3 more lives value
 			wallHitCount = wallHitCount + 2;
 		}
-		if (mySceneManager.extraTwoLives) { //extra two lieves value
+		if (mySceneManager.extraTwoLives) { //extra two lives value
 			wallHitCount = wallHitCount + 3;
 		}
 
@@ -249,40 +248,40 @@ public class ParkingManager : MonoBehaviour {
 
 
 	private void StartVehicle () {
-		cameraObj.GetComponent<RCC_Camera> ().SetPlayerCar (vehicles [tempInt].gameObject);
+		cameraObj.GetComponent<RCC_Camera> ().SetPlayerCar (vehicles [vehicleIndex].gameObject);
 
-		cameraObj.GetComponent<RCC_Camera> ().playerCar = vehicles [tempInt].transform;
-		vehicles [tempInt].GetComponent<RCC_CameraConfig> ().SetCameraSettings ();
+		cameraObj.GetComponent<RCC_Camera> ().playerCar = vehicles [vehicleIndex].transform;
+		vehicles [vehicleIndex].GetComponent<RCC_CameraConfig> ().SetCameraSettings ();
 
 		Vector3 playerPos;
 		// The camera is placed to the side of the vehicle that depends on whether x is below 35.
-		if (vehicles [tempInt].transform.position.x < 35f) {
-			playerPos = vehicles [tempInt].transform.position + new Vector3 (3f, 3f, 0);
+		if (vehicles [vehicleIndex].transform.position.x < 35f) {
+			playerPos = vehicles [vehicleIndex].transform.position + new Vector3 (3f, 3f, 0);
 		} else {
-			playerPos = vehicles [tempInt].transform.position + new Vector3 (-2f, 3f, 0);
+			playerPos = vehicles [vehicleIndex].transform.position + new Vector3 (-2f, 3f, 0);
 		}
 
 
 		cameraObj.GetComponent<RCC_Camera> ().transform.position = playerPos;
-		followTargetObject.FollowTarget = vehicles [tempInt].transform.gameObject;
+		followTargetObject.FollowTarget = vehicles [vehicleIndex].transform.gameObject;
 	}
 
 
 	private void ChangeVehicle () {
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().canControl = true;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().engineRunning = true;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().canControl = true;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().engineRunning = true;
 		driveAgain = true;
 		if (transporterTruck) {
-			if (vehicles [tempInt].GetComponent<TransportCar> ()) {
+			if (vehicles [vehicleIndex].GetComponent<TransportCar> ()) {
 
 				StartCoroutine ("OpenShutter");
 			}
-			if (vehicles [tempInt].GetComponent<TransporterTruck> ()) {
+			if (vehicles [vehicleIndex].GetComponent<TransporterTruck> ()) {
 				// The car just loaded gets mass 50 and no gravity, and its child 1 is untagged.
-				if (vehicles [tempInt - 1].GetComponent<TransportCar> ()) {
-					vehicles [tempInt - 1].GetComponent<Rigidbody> ().mass = 50f;
-					vehicles [tempInt - 1].GetComponent<Rigidbody> ().useGravity = false;
-					vehicles [tempInt - 1].GetChild (1).tag = "Untagged";
+				if (vehicles [vehicleIndex - 1].GetComponent<TransportCar> ()) {
+					vehicles [vehicleIndex - 1].GetComponent<Rigidbody> ().mass = 50f;
+					vehicles [vehicleIndex - 1].GetComponent<Rigidbody> ().useGravity = false;
+					vehicles [vehicleIndex - 1].GetChild (1).tag = "Untagged";
 				}
 
 				StartCoroutine ("CloseShutter");
@@ -307,8 +306,8 @@ public class ParkingManager : MonoBehaviour {
 			}
 
 
-			vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
-			vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().steerInput = vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().steerInput;
+			vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+			vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().steerInput = vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().steerInput;
 			Invoke ("HitDelay", .3f);
 		} else {
 			readyForHit = true;
@@ -341,7 +340,7 @@ public class ParkingManager : MonoBehaviour {
 
 
 	public void PauseTheScene() {
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
 		// At timeScale 0.01, Invoke delays stretch a hundredfold, so ShowStatus waits in real
 		// time.
 		Time.timeScale = .01f;
@@ -383,9 +382,9 @@ public class ParkingManager : MonoBehaviour {
 	}
 
 	public void EndTheScene() {
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().enabled = false;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().enabled = false;
 		Time.timeScale = .01f;
 		mySceneManager.endPanel.SetActive (true);
 		mySceneManager.endPanel.GetComponent<Animator> ().enabled = true;
@@ -439,25 +438,25 @@ public class ParkingManager : MonoBehaviour {
 	void ResumeTempLives() {
 		mySceneManager.confirmPanel.SetActive (false);
 		mySceneManager.endPanel.SetActive (false);
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().enabled = true;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().enabled = true;
 		carHitCount = 0;
 		wallHitCount = 0;
 		mySceneManager.threeMoreLives = true;
 		Time.timeScale = 1;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
 	}
 
 	void ResumeTempLivesTwo() {
 		mySceneManager.confirmPanel.SetActive (false);
 		mySceneManager.endPanel.SetActive (false);
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().enabled = true;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().enabled = true;
 		carHitCount = 0;
 		wallHitCount = 0;
 		mySceneManager.extraTwoLives = true;
 		Time.timeScale = 1;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
-		vehicles [tempInt].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().handbrakeInput = 1f;
+		vehicles [vehicleIndex].GetComponent<RCC_CarControllerV3> ().brakeInput = 1f;
 	}
 
 	void StoreCoinValue () {
@@ -469,44 +468,41 @@ public class ParkingManager : MonoBehaviour {
 		int calReward = currentLevel * 100;
 		int numPoint = Mathf.RoundToInt ((calReward + calCoin) / 6.66f);
 
-		int xx = numPoint * wallHitCount;
-		int yy = (numPoint + 5) * carHitCount;
+		int carDamagePenalty = numPoint * wallHitCount;
+		int trafficDamagePenalty = (numPoint + 5) * carHitCount;
 
 
-		int total = calReward + calCoin - (xx + yy);
+		int total = calReward + calCoin - (carDamagePenalty + trafficDamagePenalty);
 
 		mySceneManager.numLevelCompleteText.text = currentLevel.ToString ();
 		mySceneManager.objectiveRewardText.text = calReward.ToString ();
 		mySceneManager.coinsText.text = collectedCoin + " / " + numCoin;
 		mySceneManager.coinRewardText.text = calCoin.ToString ();
-		mySceneManager.carDamagePenaltyText.text = xx.ToString ();
-		mySceneManager.trafficDamagePenaltyText.text = yy.ToString ();
+		mySceneManager.carDamagePenaltyText.text = carDamagePenalty.ToString ();
+		mySceneManager.trafficDamagePenaltyText.text = trafficDamagePenalty.ToString ();
 		mySceneManager.totalRewardText.text = total.ToString ();
-		value = total;
-
-		currentBalanceValue = currentBalanceValue + value;
+		currentBalanceValue = currentBalanceValue + total;
 		PlayerPrefs.SetInt (key, currentBalanceValue);
-		value = 0;
 
 		GameObject stars = GameObject.Find ("Stars");
 		// The maximum reward is all coins plus the level reward. Three stars need total to equal
 		// it, so every coin and no hits.
-		int nStar = (numCoin * 500) + calReward;
+		int maxReward = (numCoin * 500) + calReward;
 
 		string starname = SceneManager.GetActiveScene ().name;
-		if (total < nStar / 2) {
+		if (total < maxReward / 2) {
 			// The rating is saved under the scene name. A stored 2 or 3 is kept; a lower one is
 			// overwritten by this run.
 			if (PlayerPrefs.GetInt (starname) < 2) {
 				PlayerPrefs.SetInt (starname, 1);
 			}
 			stars.GetComponent<Image> ().sprite = mySceneManager.starSprites [0];
-		} else if (total < nStar && total >= nStar / 2) {
+		} else if (total < maxReward && total >= maxReward / 2) {
 			if (PlayerPrefs.GetInt (starname) != 3) {
 				PlayerPrefs.SetInt (starname, 2);
 			}
 			stars.GetComponent<Image> ().sprite = mySceneManager.starSprites [1];
-		} else if (total == nStar) {
+		} else if (total == maxReward) {
 			if (PlayerPrefs.GetInt (starname) != 3) {
 				PlayerPrefs.SetInt (starname, 3);
 			}
