@@ -42,8 +42,8 @@ public class AutoGridLayout : GridLayoutGroup
 
         }
         // Example: height 100, 2 rows, spacing 10, no padding gives cells 45 high.
-        float cellHeight = (rectTransform.rect.height - (numOfRow - 1) * spacing.y - (padding.top+padding.bottom)) / (float)numOfRow ;
-        float cellWidth = (rectTransform.rect.width - (currentColumnOrRow - 1) * spacing.x - (padding.right+padding.left)) / (float)currentColumnOrRow;
+        float cellHeight = (rectTransform.rect.height - (numOfRow - 1) * spacing.y - (padding.top+padding.bottom)) / numOfRow;
+        float cellWidth = (rectTransform.rect.width - (currentColumnOrRow - 1) * spacing.x - (padding.right+padding.left)) / currentColumnOrRow;
         Vector2 cellSize = new Vector2( cellWidth, cellHeight );
         this.cellSize = cellSize ;
     }
