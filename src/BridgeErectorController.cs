@@ -72,10 +72,10 @@ public class BridgeErectorController : MonoBehaviour
         touchDirectionMainLift = mainLifterSlider.GetComponent<SpriteTouchPanelH>();
 
         touchDirectionStand = standerSlider.GetComponent<SpriteTouchPanelV>();
-        AudioSource[] audioSourses = GetComponents<AudioSource>();
-        mAudio = audioSourses[0];
-        vAudio = audioSourses[1];
-        hAudio = audioSourses[2];
+        AudioSource[] audioSources = GetComponents<AudioSource>();
+        mAudio = audioSources[0];
+        vAudio = audioSources[1];
+        hAudio = audioSources[2];
         // True means the start sound may play; it flips false while a sound cycle is running.
         mHydraulicOn = true;
         vHydraulicOn = true;

@@ -58,9 +58,9 @@ public class ContainerController : MonoBehaviour
         touchDirectionH = boxSlider.GetComponent<SpriteTouchPanelH>();
 
         // Needs at least two AudioSources on this object: main first, then horizontal.
-        AudioSource[] audioSourses = GetComponents<AudioSource>();
-        mAudio = audioSourses[0];
-        hAudio = audioSourses[1];
+        AudioSource[] audioSources = GetComponents<AudioSource>();
+        mAudio = audioSources[0];
+        hAudio = audioSources[1];
         mHydraulicOn = true;
         hHydraulicOn = true;
     }

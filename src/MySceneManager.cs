@@ -327,13 +327,13 @@ public class MySceneManager : MonoBehaviour {
 	public void ThreeLives() {
 
 		// Costs 30000 coins, taken from the saved balance only when it covers the price.
-		int value50 = 30000;
+		int livesPrice = 30000;
 		int currentBalanceValue = PlayerPrefs.GetInt ("StoreTotalValue");
 
 
-		if (currentBalanceValue >= value50) {
+		if (currentBalanceValue >= livesPrice) {
 			parkManager.TempLivesActive ();
-			parkManager.currentBalanceValue = currentBalanceValue - value50;
+			parkManager.currentBalanceValue = currentBalanceValue - livesPrice;
 			PlayerPrefs.SetInt ("StoreTotalValue", parkManager.currentBalanceValue);
 			steerValueText.text = PlayerPrefs.GetInt ("StoreTotalValue").ToString();
 		} else {

@@ -36,7 +36,7 @@ public class NewOrbitCamera : MonoBehaviour {
     private Vector3 lastOffsettemp;
     private float x;
     private float y;
-    IgnoreUI ingnoreUI;
+    IgnoreUI ignoreUI;
 
     // Use this for initialization
     void Start()
@@ -45,7 +45,7 @@ public class NewOrbitCamera : MonoBehaviour {
         x = xDeg = angles.y;
         y = yDeg = angles.x;
         currentDistance = desiredDistance = distance;
-        ingnoreUI = FindObjectOfType<IgnoreUI>();
+        ignoreUI = FindObjectOfType<IgnoreUI>();
     }
 
     /// <summary>
@@ -55,7 +55,7 @@ public class NewOrbitCamera : MonoBehaviour {
     {
         // The camera moves only while the pointer is held on the IgnoreUI object, and an IgnoreUI
         // must exist in the scene.
-        if (ingnoreUI.notUI == true)
+        if (ignoreUI.notUI == true)
         {
             if (Input.touchCount == 2)
             {

@@ -20,10 +20,10 @@ public class TrailerCollision : MonoBehaviour {
         docking = FindObjectOfType<Docking>();
     }
 
-	void OnCollisionEnter(Collision trailer){
+	void OnCollisionEnter(Collision collision){
     
 		// Stops the main hydraulic only when the rod is lowering and docking has not happened.
-		if(trailer.collider.tag == "Rod" && rodMove.rodGoingDown && !docking.dock)
+		if(collision.collider.tag == "Rod" && rodMove.rodGoingDown && !docking.dock)
         {
             hydraulicMain.mainDown = false;
         }
@@ -31,9 +31,9 @@ public class TrailerCollision : MonoBehaviour {
 
     }
 
-	void OnCollisionExit(Collision container){
+	void OnCollisionExit(Collision collision){
         // Re-enables lowering when the rod leaves, or on any exit while the rod is not going down.
-        if (container.collider.tag == "Rod" || !rodMove.rodGoingDown)
+        if (collision.collider.tag == "Rod" || !rodMove.rodGoingDown)
         {
             if(hydraulicMain)
             hydraulicMain.mainDown = true;

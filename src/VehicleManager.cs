@@ -8,7 +8,7 @@ using taecg.tools.mobileFastShadow;
 public class VehicleManager : MonoBehaviour
 {
     MobileFastShadow followTargetObject;
-    int carInt;
+    int carIndex;
     public Transform parentSlider;
     ParkingManager parkManager;
     public bool gateOpened;
@@ -26,21 +26,21 @@ public class VehicleManager : MonoBehaviour
     /// </summary>
     public void SwitchVehicleButton()
     {
-        //keyboar v
+        //keyboard v
         if (!gateOpened)
         {
             // RCC_CarControllerV3 is fetched afresh on each line, so the car must keep that
             // component.
-            if (parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().speed < 0.1f)
+            if (parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().speed < 0.1f)
             {
-                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().brakeInput = 1;
-                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().canControl = false;
-                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().engineRunning = false;
-                parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().gasInput = 0;
+                parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().brakeInput = 1;
+                parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().canControl = false;
+                parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().engineRunning = false;
+                parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().gasInput = 0;
                 parkManager.engineStop.Play();
                 // Slider children are indexed like vehicles, so parentSlider needs at least as
                 // many children as there are cars.
-                parentSlider.GetChild(carInt).transform.gameObject.SetActive(false);
+                parentSlider.GetChild(carIndex).transform.gameObject.SetActive(false);
                 SwitchVehicle();
             }
             else
@@ -57,18 +57,18 @@ public class VehicleManager : MonoBehaviour
 
     void SwitchVehicle()
     {
-        carInt += 1;
-        if (parkManager.vehicles.Length > carInt)
+        carIndex += 1;
+        if (parkManager.vehicles.Length > carIndex)
         {
-            parentSlider.GetChild(carInt).transform.gameObject.SetActive(true);
-            // The next car's controls start half a second later; carInt already points at it.
+            parentSlider.GetChild(carIndex).transform.gameObject.SetActive(true);
+            // The next car's controls start half a second later; carIndex already points at it.
             Invoke("StartVehicle", 0.5f);
 
         }
         else
         {
-            carInt = 0;
-            parentSlider.GetChild(carInt).transform.gameObject.SetActive(true);
+            carIndex = 0;
+            parentSlider.GetChild(carIndex).transform.gameObject.SetActive(true);
             Invoke("StartVehicle", 0.5f);
 
         }
@@ -76,29 +76,29 @@ public class VehicleManager : MonoBehaviour
 
     void StartVehicle()
     {
-        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().enabled = true;
-        parkManager.cameraObj.GetComponent<RCC_Camera>().SetPlayerCar(parkManager.vehicles[carInt].gameObject);
-        parkManager.cameraObj.GetComponent<RCC_Camera>().playerCar = parkManager.vehicles[carInt].transform;
-        parkManager.vehicles[carInt].GetComponent<RCC_CameraConfig>().SetCameraSettings();
+        parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().enabled = true;
+        parkManager.cameraObj.GetComponent<RCC_Camera>().SetPlayerCar(parkManager.vehicles[carIndex].gameObject);
+        parkManager.cameraObj.GetComponent<RCC_Camera>().playerCar = parkManager.vehicles[carIndex].transform;
+        parkManager.vehicles[carIndex].GetComponent<RCC_CameraConfig>().SetCameraSettings();
         Vector3 v;
 
         // Cars with x below 35 get the camera placed 3 units to +x; others 2 units to -x, both 3
         // units up.
-        if (parkManager.vehicles[carInt].transform.position.x<35)
+        if (parkManager.vehicles[carIndex].transform.position.x<35)
         {
-            v = parkManager.vehicles[carInt].transform.position + new Vector3(3, 3, 0);
+            v = parkManager.vehicles[carIndex].transform.position + new Vector3(3, 3, 0);
         }
         else
         {
-            v = parkManager.vehicles[carInt].transform.position + new Vector3(-2, 3, 0);
+            v = parkManager.vehicles[carIndex].transform.position + new Vector3(-2, 3, 0);
         }
 
         parkManager.cameraObj.GetComponent<RCC_Camera>().transform.position = v;
 
 
-        followTargetObject.FollowTarget = parkManager.vehicles[carInt].transform.gameObject;
-        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().canControl = true;
-        parkManager.vehicles[carInt].GetComponent<RCC_CarControllerV3>().engineRunning = true;
+        followTargetObject.FollowTarget = parkManager.vehicles[carIndex].transform.gameObject;
+        parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().canControl = true;
+        parkManager.vehicles[carIndex].GetComponent<RCC_CarControllerV3>().engineRunning = true;
     }
 
     void Update()
